@@ -1,0 +1,4 @@
+public enum EGameMode {
+    DeathMatch = 0,
+    Survival = 1,
+}
