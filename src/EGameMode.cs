@@ -1,4 +1,0 @@
-public enum EGameMode {
-    DeathMatch = 0,
-    Survival = 1,
-}
