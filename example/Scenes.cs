@@ -82,7 +82,7 @@ public static class Scenes
         player.AddComponent<LifeScript>();
         GameObject cameraView = Child(player, "CameraView", new Vector3(0, 0.5f, 0));
         cameraView.AddComponent<Camera>();
-        GunScript gun = Add<GunScript>(player, "Projectile", parProjectile, "Emitter", Child(cameraView, "Emitter", new Vector3(0, 0, 0.6f)), "FireCooldownInSecond", 0.5f);
+        GunScript gun = Add<GunScript>(player, "Projectile", parProjectile, "Emitter", Child(cameraView, "Emitter", new Vector3(0, 0, 0.4f)), "FireCooldownInSecond", 0.5f);
         bool isAI = typeof(TController) == typeof(PlayerAIControllerScript);
         Rigidbody body = Add<Rigidbody>(player, "isKinematic", isAI);
         TController controller = Add<TController>(player, "CameraView", cameraView, "PlayerVariable", parPlayerVariable, "PlayerRigidbody", body, "Gun", gun);

@@ -86,7 +86,7 @@ public class PlayerClass : MonoBehaviour {
             case EBonusType.CooldownGun:
                 PlayerUI.SetBonusActive(EBonusType.CooldownGun, parBonusData.GetColor());
                 PlayerController.Gun.AlterCooldownTime(parBonusData.GetValue());
-                StartCoroutine(DisableBonusAfterTime(parBonusData.GetTimeDuration(), PlayerController.Gun.AlterCooldownTime, -parBonusData.GetValue(), EBonusType.CooldownGun));
+                StartCoroutine(DisableBonusAfterTime(parBonusData.GetTimeDuration(), PlayerController.Gun.AlterCooldownTime, 1/parBonusData.GetValue(), EBonusType.CooldownGun));
             break;
             case EBonusType.DamageGun:
                 PlayerUI.SetBonusActive(EBonusType.DamageGun, parBonusData.GetColor());

@@ -34,8 +34,6 @@ namespace UnityEngine
         public static Vector3 operator /(Vector3 parA, float parValue) => new Vector3(parA.x / parValue, parA.y / parValue, parA.z / parValue);
 
         internal Numerics.Vector3 ToNumerics() => new Numerics.Vector3(x, y, z);
-
-        public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
     }
 
     public struct Quaternion
