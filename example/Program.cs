@@ -59,9 +59,10 @@ public static class Program
                 shownSecond = (int)Time.time;
                 PrintPlayers();
             }
-            GoToMainMenuScript scoringScreen = Array.Find(Object.FindObjectsOfType<GoToMainMenuScript>(), parScreen => true);
-            if (scoringScreen != null)
+            GoToMainMenuScript[] scoringScreens = Object.FindObjectsOfType<GoToMainMenuScript>();
+            if (scoringScreens.Length > 0)
             {
+                GoToMainMenuScript scoringScreen = scoringScreens[0];
                 PrintScoringScreen(scoringScreen);
                 string line = Console.ReadLine();
                 if (line == null || line.Trim() == "q")

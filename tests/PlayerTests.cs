@@ -55,9 +55,10 @@ public class PlayerTests
         Game.Run(3.1f);
 
         Vector3 start = human.transform.position;
+        Vector3 forward = human.transform.forward;
         Input.HeldKeys.Add(KeyCode.Z);
         Engine.Step(1f / 60);
-        Assert.InRange(Facing(human, start) * -Vector3.Distance(start, human.transform.position), 0.08f, 0.09f);
+        Assert.True(Vector3.Distance(start + forward * (5f / 60), human.transform.position) < 0.001f);
 
         float yaw = human.transform.rotation.eulerAngles.y;
         Input.Axes["Mouse X"] = 1;

@@ -188,7 +188,7 @@ namespace UnityEngine
 
         internal void Awaken()
         {
-            if (RootScene == null || RootScene.Building || !activeInHierarchy)
+            if (RootScene == null || RootScene == SceneManager.BuildingScene || !activeInHierarchy)
                 return;
             foreach (Component component in Components.ToArray())
             {

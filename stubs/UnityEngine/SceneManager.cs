@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     internal class Scene
     {
         public int BuildIndex;
-        public bool Building;
         public readonly List<GameObject> Roots = new List<GameObject>();
     }
 
@@ -21,7 +20,7 @@ namespace UnityEngine.SceneManagement
     {
         public static Action[] Builders = new Action[0];
         internal static readonly List<Scene> OpenScenes = new List<Scene>();
-        private static Scene BuildingScene;
+        internal static Scene BuildingScene;
         internal static Scene Current => BuildingScene ?? (OpenScenes.Count > 0 ? OpenScenes[OpenScenes.Count - 1] : null);
 
         public static void LoadScene(int parSceneBuildIndex) => LoadSceneAsync(parSceneBuildIndex, LoadSceneMode.Single);
@@ -31,12 +30,11 @@ namespace UnityEngine.SceneManagement
             if (parMode == LoadSceneMode.Single)
                 foreach (Scene openScene in OpenScenes.ToArray())
                     Unload(openScene);
-            Scene scene = new Scene { BuildIndex = parSceneBuildIndex, Building = true };
+            Scene scene = new Scene { BuildIndex = parSceneBuildIndex };
             OpenScenes.Add(scene);
             BuildingScene = scene;
             Builders[parSceneBuildIndex]();
             BuildingScene = null;
-            scene.Building = false;
             foreach (GameObject root in scene.Roots.ToArray())
                 root.Awaken();
             return new AsyncOperation();
