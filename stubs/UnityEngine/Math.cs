@@ -82,8 +82,7 @@ namespace UnityEngine
 
         private static float Wrap(float parRadians)
         {
-            float degrees = parRadians * Mathf.Rad2Deg % 360;
-            return degrees < 0 ? degrees + 360 : degrees;
+            return (parRadians * Mathf.Rad2Deg % 360 + 360) % 360;
         }
 
         public static Quaternion operator *(Quaternion parA, Quaternion parB) => new Quaternion(parA.Value * parB.Value);
