@@ -44,10 +44,7 @@ namespace UnityEngine
         public static void Destroy(Object parObject)
         {
             GameObject gameObject = (GameObject)parObject;
-            if (gameObject.transform.parent != null)
-                gameObject.transform.parent.Children.Remove(gameObject.transform);
-            else
-                gameObject.Scene?.Roots.Remove(gameObject);
+            gameObject.Detach();
             gameObject.MarkDestroyed();
         }
 
@@ -148,7 +145,7 @@ namespace UnityEngine
         public static GameObject CreatePrefab(string parName)
         {
             GameObject prefab = new GameObject(parName);
-            prefab.Scene?.Roots.Remove(prefab);
+            prefab.Detach();
             prefab.Scene = null;
             return prefab;
         }
@@ -200,6 +197,14 @@ namespace UnityEngine
             }
             foreach (Transform child in transform.Children.ToArray())
                 child.gameObject.Awaken();
+        }
+
+        internal void Detach()
+        {
+            if (transform.parent != null)
+                transform.parent.Children.Remove(transform);
+            else
+                Scene?.Roots.Remove(this);
         }
 
         internal void MarkDestroyed()
@@ -265,10 +270,7 @@ namespace UnityEngine
             get => Parent;
             set
             {
-                if (Parent != null)
-                    Parent.Children.Remove(this);
-                else
-                    gameObject.Scene?.Roots.Remove(gameObject);
+                gameObject.Detach();
                 Parent = value;
                 gameObject.Scene = value == null ? SceneManager.Current : null;
                 if (value != null)
