@@ -60,6 +60,9 @@ public class MenuAndMatchTests
     public void MatchEndsWhenTheTimeIsUpAndTheScoringScreenRanksBestFirst()
     {
         Game.Start(0, 1, 3, 1);
+        DeathmatchGameRulesClass rules = Game.Get<DeathmatchGameRulesClass>(GameManager.Instance(), "ScoringRules");
+        IEnumerable<string> scoresAtTheEnd = null;
+        EventManager.Instance().EndMatch.AddListener(() => scoresAtTheEnd = rules.ScoreList.Values.Select(parScore => $"{parScore.PlayerName} {parScore.NumberKill} {parScore.NumberDeath}").OrderBy(parRow => parRow).ToList());
         Game.Run(3f);
         Assert.Equal((CursorLockMode.Locked, false), (Cursor.lockState, Cursor.visible));
         while (Object.FindObjectsOfType<DeathmatchScoringScript>().Length == 0)
@@ -70,10 +73,8 @@ public class MenuAndMatchTests
         Assert.True(TimeManager.Instance().GetTimer() > 60f);
         Assert.Equal((CursorLockMode.None, true), (Cursor.lockState, Cursor.visible));
 
-        DeathmatchGameRulesClass rules = Game.Get<DeathmatchGameRulesClass>(GameManager.Instance(), "ScoringRules");
         List<string[]> rows = Rows(Object.FindObjectsOfType<DeathmatchScoringScript>()[0]);
-        Assert.Equal(rules.ScoreList.Values.Select(parScore => $"{parScore.PlayerName} {parScore.NumberKill} {parScore.NumberDeath}").OrderBy(parRow => parRow),
-            rows.Select(parRow => $"{parRow[1]} {parRow[2]} {parRow[3]}").OrderBy(parRow => parRow));
+        Assert.Equal(scoresAtTheEnd, rows.Select(parRow => $"{parRow[1]} {parRow[2]} {parRow[3]}").OrderBy(parRow => parRow));
         int[] scores = rows.Select(parRow => int.Parse(parRow[3]) - int.Parse(parRow[2])).ToArray();
         Assert.Equal(scores.OrderBy(parScore => parScore), scores);
         Assert.Equal("1", rows[0][0]);

@@ -167,6 +167,14 @@ public class PlayerTests
         Game.Run(0.3f);
         Assert.True(victim.gameObject.activeSelf);
         Assert.Equal(10, Game.Health(victim));
+
+        shooter.transform.position = Vector3.zero - victim.transform.position;
+        while (!Game.Get<bool>(Game.Controller(victim), "DashActivated"))
+            Engine.Step(1f / 60);
+        victim.GetComponent<LifeScript>().AlterHealth(shooter.gameObject, -10);
+        Game.PlaceInFront(shooter, victim, 10);
+        Game.Run(6f);
+        Assert.InRange(Vector3.Distance(victim.transform.position, shooter.transform.position), 5.5f, 6.5f);
     }
 
     [Fact]

@@ -49,6 +49,8 @@ public abstract class GenericPlayerControllerClass : MonoBehaviour {
             StopCoroutine(DashCoroutine);
         DashCoroutine = null;
 
+        if (DashActivated)
+            OnDashEnd();
         DashActivated = false;
         DashCooldown = false;
         DashTime = 0.0f;
