@@ -11,16 +11,16 @@ public class DeathmatchScoringScript : MonoBehaviour
 
     public void AddResult(string parRank, string parName, string parKill, string parDeath)
     {
-        var rankText = Instantiate(TextPrefab, RankPanelParent.gameObject.transform);
+        var rankText = Instantiate(TextPrefab, RankPanelParent.transform);
         rankText.text = parRank;
 
-        var nameText = Instantiate(TextPrefab, NamePanelParent.gameObject.transform);
+        var nameText = Instantiate(TextPrefab, NamePanelParent.transform);
         nameText.text = parName;
 
-        var killText = Instantiate(TextPrefab, KillPanelParent.gameObject.transform);
+        var killText = Instantiate(TextPrefab, KillPanelParent.transform);
         killText.text = parKill;
 
-        var deathText = Instantiate(TextPrefab, DeathPanelParent.gameObject.transform);
+        var deathText = Instantiate(TextPrefab, DeathPanelParent.transform);
         deathText.text = parDeath;
     }
 }
