@@ -92,7 +92,7 @@ public class PlayerUIInformationsScript : MonoBehaviour {
             killerName = GameManager.Instance().EnvironmentManager.GetProjectileOwner(projectile).GetName();
         DeathTriggerScript deathTrigger = parKiller.GetComponent<DeathTriggerScript>();
         if (deathTrigger != null)
-            killerName = "Environnement (death trigger)"; ;
+            killerName = "Environnement (death trigger)";
         DeathPanelKillerText.text = killerName;
         DeathPanel.SetActive(true);
     }
