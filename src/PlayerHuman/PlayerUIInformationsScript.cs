@@ -22,7 +22,7 @@ public class PlayerUIInformationsScript : MonoBehaviour {
     private List<BonusUIInfos> BonusListImage;
     private Dictionary<EBonusType, Image> ImageBonusDictionnary;
 
-    private Color DefaultBonusColor = new Color(0,0,0,0);
+    private Color DefaultBonusColor = Color.clear;
 
     [SerializeField]
     private GameObject DeathPanel = null;

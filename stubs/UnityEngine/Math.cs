@@ -124,6 +124,8 @@ namespace UnityEngine
             b = parB;
             a = parA;
         }
+
+        public static Color clear => new Color(0, 0, 0, 0);
     }
 
     public static class Mathf
